@@ -1,0 +1,56 @@
+using Kendo.Mvc.Extensions;
+using KendoUIMvcApplication6.Models;
+using System.Collections.Generic;
+using System.Web.Mvc;
+
+namespace KendoUIMvcApplication6.Controllers
+{
+    public class CustomerController : Controller
+    {
+        /// <summary>
+        /// The list is static, so every request and user shares it, and additions last only until
+        /// the application restarts; List&lt;T&gt; is not thread-safe under concurrent Create
+        /// posts.
+        /// </summary>
+        private static readonly IList<CustomerModel> customers = CustomerModel.GetAll();
+
+        // GET: Customer
+        public ActionResult Index()
+        {
+            return View(customers);
+        }
+
+        [HttpPost]
+        public ActionResult Update(CustomerModel model)
+        {
+            if (model != null && ModelState.IsValid)
+            {
+                // GridRouteValues carries the grid's current paging, sorting and filtering into
+                // the redirect, so the grid reopens in the same state.
+                var routeValues = this.GridRouteValues();
+                return RedirectToAction("Index", routeValues);
+            }
+            else
+            {
+                // Posted type ids are handed back to the view so the user's selection survives a
+                // failed validation.
+                ViewData["postedCustomerTypes"] = model.PostedCustomerTypes;
+                return View("Index", customers);
+            }
+        }
+
+        [HttpPost]
+        public ActionResult Create(CustomerModel model)
+        {
+            if (ModelState.IsValid)
+            {
+                // The model is added as posted; nothing here assigns or checks CustomerID, so
+                // duplicate or zero ids are possible.
+                customers.Add(model);
+                var routeValues = this.GridRouteValues();
+                return RedirectToAction("Index", routeValues);
+            }
+            return View("Index", customers);
+        }
+    }
+}
