@@ -25,6 +25,14 @@ namespace KendoUIMvcApplication6.Controllers
         {
             if (model != null && ModelState.IsValid)
             {
+                for (var i = 0; i < customers.Count; i++)
+                {
+                    if (customers[i].CustomerID == model.CustomerID)
+                    {
+                        customers[i] = model;
+                    }
+                }
+
                 // GridRouteValues carries the grid's current paging, sorting and filtering into
                 // the redirect, so the grid reopens in the same state.
                 var routeValues = this.GridRouteValues();

@@ -1,0 +1,1 @@
+<%@ Application Inherits="KendoUIMvcApplication6.MvcApplication" Language="C#" %>
