@@ -3,9 +3,10 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 // Runs against the site that "./site.sh test" starts; SITE_URL gives its address.
+// No cookies: with no shared session, requests run side by side as they would for separate users.
 public class SiteTests
 {
-    private static readonly HttpClient Client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false })
+    private static readonly HttpClient Client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, UseCookies = false })
     {
         BaseAddress = new Uri(Environment.GetEnvironmentVariable("SITE_URL") ?? "http://127.0.0.1:8080")
     };
@@ -67,6 +68,23 @@ public class SiteTests
         Assert.Equal(HttpStatusCode.Found, response.StatusCode);
         Assert.Equal("/Customer?Customers-page=3", response.Headers.Location!.OriginalString);
         Assert.Equal("0 | VIP, Over5Years | Regular", Row(await Get("/Customer"), "Carla", "Created"));
+    }
+
+    [Fact]
+    public async Task CreatesWhileOthersOpenTheListKeepEveryCustomerAndPage()
+    {
+        var posts = new List<Task<HttpResponseMessage>>();
+        var gets = new List<Task<HttpResponseMessage>>();
+        for (var i = 0; i < 50; i++)
+        {
+            posts.Add(Post("/Customer/Create", ("FirstName", "P" + i), ("LastName", "Parallel"), ("PostedCustomerTypes", "1"), ("PostedDefaultTypes", "1")));
+            gets.Add(Client.GetAsync("/Customer"));
+        }
+
+        Assert.All(await Task.WhenAll(posts), r => Assert.Equal(HttpStatusCode.Found, r.StatusCode));
+        Assert.All(await Task.WhenAll(gets), r => Assert.Equal(HttpStatusCode.OK, r.StatusCode));
+        var page = await Get("/Customer");
+        Assert.All(Enumerable.Range(0, 50), i => Assert.Equal("0 | Urgent | Regular", Row(page, "P" + i, "Parallel")));
     }
 
     [Fact]

@@ -9,15 +9,18 @@ namespace KendoUIMvcApplication6.Controllers
     {
         /// <summary>
         /// The list is static, so every request and user shares it, and additions last only until
-        /// the application restarts; List&lt;T&gt; is not thread-safe under concurrent Create
-        /// posts.
+        /// the application restarts. List&lt;T&gt; is not thread-safe, so every use takes a lock on it
+        /// and views get a copy.
         /// </summary>
         private static readonly IList<CustomerModel> customers = CustomerModel.GetAll();
 
         // GET: Customer
         public ActionResult Index()
         {
-            return View(customers);
+            lock (customers)
+            {
+                return View(new List<CustomerModel>(customers));
+            }
         }
 
         [HttpPost]
@@ -25,11 +28,14 @@ namespace KendoUIMvcApplication6.Controllers
         {
             if (model != null && ModelState.IsValid)
             {
-                for (var i = 0; i < customers.Count; i++)
+                lock (customers)
                 {
-                    if (customers[i].CustomerID == model.CustomerID)
+                    for (var i = 0; i < customers.Count; i++)
                     {
-                        customers[i] = model;
+                        if (customers[i].CustomerID == model.CustomerID)
+                        {
+                            customers[i] = model;
+                        }
                     }
                 }
 
@@ -43,7 +49,10 @@ namespace KendoUIMvcApplication6.Controllers
                 // Posted type ids are handed back to the view so the user's selection survives a
                 // failed validation.
                 ViewData["postedCustomerTypes"] = model.PostedCustomerTypes;
-                return View("Index", customers);
+                lock (customers)
+                {
+                    return View("Index", new List<CustomerModel>(customers));
+                }
             }
         }
 
@@ -54,11 +63,17 @@ namespace KendoUIMvcApplication6.Controllers
             {
                 // The model is added as posted; nothing here assigns or checks CustomerID, so
                 // duplicate or zero ids are possible.
-                customers.Add(model);
+                lock (customers)
+                {
+                    customers.Add(model);
+                }
                 var routeValues = this.GridRouteValues();
                 return RedirectToAction("Index", routeValues);
             }
-            return View("Index", customers);
+            lock (customers)
+            {
+                return View("Index", new List<CustomerModel>(customers));
+            }
         }
     }
 }
