@@ -14,13 +14,18 @@ namespace KendoUIMvcApplication6.Controllers
         /// </summary>
         private static readonly IList<CustomerModel> customers = CustomerModel.GetAll();
 
-        // GET: Customer
-        public ActionResult Index()
+        private static List<CustomerModel> CopyOfCustomers()
         {
             lock (customers)
             {
-                return View(new List<CustomerModel>(customers));
+                return new List<CustomerModel>(customers);
             }
+        }
+
+        // GET: Customer
+        public ActionResult Index()
+        {
+            return View(CopyOfCustomers());
         }
 
         [HttpPost]
@@ -49,10 +54,7 @@ namespace KendoUIMvcApplication6.Controllers
                 // Posted type ids are handed back to the view so the user's selection survives a
                 // failed validation.
                 ViewData["postedCustomerTypes"] = model.PostedCustomerTypes;
-                lock (customers)
-                {
-                    return View("Index", new List<CustomerModel>(customers));
-                }
+                return View("Index", CopyOfCustomers());
             }
         }
 
@@ -70,10 +72,7 @@ namespace KendoUIMvcApplication6.Controllers
                 var routeValues = this.GridRouteValues();
                 return RedirectToAction("Index", routeValues);
             }
-            lock (customers)
-            {
-                return View("Index", new List<CustomerModel>(customers));
-            }
+            return View("Index", CopyOfCustomers());
         }
     }
 }
