@@ -46,8 +46,7 @@ namespace KendoUIMvcApplication6.Controllers
 
                 // GridRouteValues carries the grid's current paging, sorting and filtering into
                 // the redirect, so the grid reopens in the same state.
-                var routeValues = this.GridRouteValues();
-                return RedirectToAction("Index", routeValues);
+                return RedirectToAction("Index", this.GridRouteValues());
             }
             else
             {
@@ -69,8 +68,7 @@ namespace KendoUIMvcApplication6.Controllers
                 {
                     customers.Add(model);
                 }
-                var routeValues = this.GridRouteValues();
-                return RedirectToAction("Index", routeValues);
+                return RedirectToAction("Index", this.GridRouteValues());
             }
             return View("Index", CopyOfCustomers());
         }
